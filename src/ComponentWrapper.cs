@@ -11,7 +11,7 @@ namespace Vector.CANalyzer.Trace
     /// </summary>
     [Serializable]
     [RequiredApplicationVersion(72)]
-    [Versionable((UInt16)1, (UInt16)0, (UInt16)1)]
+    [Versionable(1, 0, 1)]
     public class ComponentWrapper : IControlProvider, IComponent, IDisposable, IMeasurementSetupButtonClient, System.Runtime.Serialization.ISerializable, INETTraceComponentWrapper
     {
         #region Member Variables
